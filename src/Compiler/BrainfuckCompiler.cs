@@ -1,0 +1,131 @@
+using GaldeTix.Brainfuck.SubLanguages;
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace GaldeTix.Brainfuck.Compiler
+{
+	public static class BrainfuckCompiler
+	{
+		public static Assembly CompileToMemoryFromSource(CompilerOptions options, string source)
+		{
+			// Intermediate output makes CompileInternal return null, which would leave no assembly
+			// to return.
+			if (options.CSharpIntermediate)
+				throw new ArgumentException("Cannot use this overload when emitting to a C# intermediate file.", "options");
+
+			CompilerResults res = CompileInternal(options, source, null, null);
+			return res.CompiledAssembly;
+		}
+		public static Assembly CompileToMemoryFromFile(CompilerOptions options, string path)
+		{
+			if (options.CSharpIntermediate)
+				throw new ArgumentException("Cannot use this overload when emitting to a C# intermediate file.", "options");
+
+			CompilerResults res = CompileInternal(options, File.ReadAllText(path), path, null);
+			return res.CompiledAssembly;
+		}
+
+		public static void CompileToFileFromSource(CompilerOptions options, string source, string outputPath)
+		{
+			CompileInternal(options, source, null, outputPath);
+		}
+		public static void CompileToFileFromFile(CompilerOptions options, string path, string outputPath)
+		{
+			CompileInternal(options, File.ReadAllText(path), path, outputPath);
+		}
+
+		internal static CompilerResults CompileInternal(CompilerOptions options, string source, string path, string outPath)
+		{
+			if (source == null)
+				throw new ArgumentNullException("source");
+			if (outPath == null)
+			{
+				if (path == null)
+					throw new ArgumentNullException("outPath", "An output path must be specified.");
+				else
+					outPath = Path.ChangeExtension(path, ".exe");
+			}
+
+			// Trimming affects position checks such as the program start and end markers.
+			source = source.Trim();
+
+			if (options.SubLanguage != null)
+			{
+				SubLanguage sl;
+
+				string win = options.SubLanguage.ToUpperInvariant();
+				if (!SubLanguages.SubLanguage.SubLanguages.ContainsKey(win))
+					throw new NotSupportedException("Language '" + options.SubLanguage + "' not available.");
+				else
+					sl = SubLanguages.SubLanguage.SubLanguages[win];
+
+					source = sl.CompileToBrainfuck(options, source);
+				
+				if (options.BrainfuckIntermediate)
+				{
+					// The translated Brainfuck is written next to the output, and compilation
+					// stops there.
+					File.WriteAllText(Path.ChangeExtension(outPath, ".bf"), source);
+					return null;
+				}
+			}
+			else if (options.BrainfuckIntermediate)
+				throw new InvalidOperationException("Cannot output brianfuck intermediate code if the language is plain brainfuck.");
+
+			CompilerParameters prms;
+			int i, st, en;
+
+			st = en = 0;
+			// Only counts brackets; a ']' before its '[' still passes and then fails in the C#
+			// compiler.
+			for (i = 0; i < source.Length; i++)
+			{
+				if      (source[i] == '[') st++;
+				else if (source[i] == ']') en++;
+			}
+			if (st != en)
+			{
+				string proData;
+				if (st > en) proData = "opening";
+				else         proData = "closing";
+
+				throw new InvalidBrainfuckException("Invalid loop " + proData + ".");
+			}
+
+			ICodeCompiler comp = (new Microsoft.CSharp.CSharpCodeProvider()).CreateCompiler();
+			
+			prms = new CompilerParameters(
+				new string[0],
+				outPath,
+				options.Debug
+			);
+
+			prms.CompilerOptions   = options.Optimize ? "/optimize" : string.Empty;
+			prms.GenerateExecutable= true;
+			// Always false here, since outPath was filled in above.
+			prms.GenerateInMemory  = outPath == null;
+			prms.MainClass         = "Program";
+
+			StringBuilder builder = new StringBuilder();
+
+			CompilerOptions opts = options;
+
+			Module.BuildHead(options, builder);
+			Module.BuildBody(opts, builder, source);
+			Module.BuildTail(opts, builder);
+
+			string myCode = builder.ToString();
+
+			if (options.CSharpIntermediate)
+			{
+				File.WriteAllText(Path.ChangeExtension(outPath, ".cs"), myCode);
+				return null;
+			}
+
+			return comp.CompileAssemblyFromSource(prms, myCode);
+		}
+	}
+}
