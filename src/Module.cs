@@ -20,7 +20,7 @@ internal static class Module
 	/// </summary>
 	/// <param name="args">Command line arguments.</param>
 	/// <returns>The application return value.</returns>
-	internal static int main(string[] args)
+	internal static int Main(string[] args)
 	{
 		// Starts from default options so the banner check below still has a value when parsing
 		// throws.
@@ -76,6 +76,7 @@ internal static class Module
 		{
 			BrainfuckInterpreter interpret = new BrainfuckInterpreter(memSz);
 			interpret.PrintNumbers = ret.COptions.PrintNumbers;
+			interpret.SubLanguage = ret.COptions.SubLanguage;
 			try
 			{
 				inp = ret.Path;
@@ -393,6 +394,22 @@ internal static class Module
 					k++;
 
 					ret.COptions.SubLanguage = args[i];
+				}
+			}
+			else if (str == "M" || str == "MS" || str == "MEMS" || str == "MSZ" || str == "MSIZE"
+			                    || str == "MEMSIZE" || str == "MEMORYSIZE")
+			{
+				if (args.Length <= k) throw new FormatException("Memory size value expected.");
+				else
+				{
+					// Consumes the next argument as the memory size.
+					i++;
+					k++;
+
+					if (!int.TryParse(args[i], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out ret.COptions.MemorySize))
+						throw new FormatException("Number expected, got '" + args[i] + "'.");
+					else if (ret.COptions.MemorySize <= 0)
+						throw new FormatException("Memory size must be greater than 0.");
 				}
 			}
 			else throw new FormatException("Invalid argument '" + str + "'.");

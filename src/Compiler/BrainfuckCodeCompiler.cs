@@ -47,13 +47,12 @@ namespace GaldeTix.Brainfuck.Compiler
         {
             try
             {
-                GaldeTix.Brainfuck.Compiler.CompilerOptions cOptions = new GaldeTix.Brainfuck.Compiler.CompilerOptions();
-
                 // Switches are split on single spaces, so quoted values that contain spaces aren't
-                // kept together. The parsed result isn't passed on; only Debug is copied into a
-                // fresh option set.
+                // kept together. The parsed switches are used, with Debug from
+                // IncludeDebugInformation.
                 CommandLineOptions clo = CommandLineOptions.Parse((options.CompilerOptions ?? String.Empty)
                     .Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                GaldeTix.Brainfuck.Compiler.CompilerOptions cOptions = clo.COptions;
 
                 cOptions.Debug = options.IncludeDebugInformation;
 
@@ -102,10 +101,9 @@ namespace GaldeTix.Brainfuck.Compiler
         {
             try
             {
-                GaldeTix.Brainfuck.Compiler.CompilerOptions cOptions = new GaldeTix.Brainfuck.Compiler.CompilerOptions();
-
                 CommandLineOptions clo = CommandLineOptions.Parse((options.CompilerOptions ?? String.Empty)
                     .Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                GaldeTix.Brainfuck.Compiler.CompilerOptions cOptions = clo.COptions;
 
                 cOptions.Debug = options.IncludeDebugInformation;
 

@@ -16,7 +16,7 @@ namespace GaldeTix.Brainfuck.Compiler
 			if (options.CSharpIntermediate)
 				throw new ArgumentException("Cannot use this overload when emitting to a C# intermediate file.", "options");
 
-			CompilerResults res = CompileInternal(options, source, null, null);
+			CompilerResults res = CompileInternal(options, source, null, null, true);
 			return res.CompiledAssembly;
 		}
 		public static Assembly CompileToMemoryFromFile(CompilerOptions options, string path)
@@ -37,11 +37,11 @@ namespace GaldeTix.Brainfuck.Compiler
 			CompileInternal(options, File.ReadAllText(path), path, outputPath);
 		}
 
-		internal static CompilerResults CompileInternal(CompilerOptions options, string source, string path, string outPath)
+		internal static CompilerResults CompileInternal(CompilerOptions options, string source, string path, string outPath, bool inMemory = false)
 		{
 			if (source == null)
 				throw new ArgumentNullException("source");
-			if (outPath == null)
+			if (outPath == null && !inMemory)
 			{
 				if (path == null)
 					throw new ArgumentNullException("outPath", "An output path must be specified.");
@@ -105,7 +105,7 @@ namespace GaldeTix.Brainfuck.Compiler
 
 			prms.CompilerOptions   = options.Optimize ? "/optimize" : string.Empty;
 			prms.GenerateExecutable= true;
-			// Always false here, since outPath was filled in above.
+			// True only for in-memory source, which has no path to write the assembly to.
 			prms.GenerateInMemory  = outPath == null;
 			prms.MainClass         = "Program";
 

@@ -201,21 +201,6 @@ namespace GaldeTix.Brainfuck.Internal
                 }
             }
 
-            // Path is only assigned later in this method, so at this point it is always null and
-            // this block is skipped.
-            if (clo.COptions.SubLanguage == null && clo.Path != null)
-            {
-                string ext = Module.GetLanguage(System.IO.Path.GetExtension(clo.Path));
-
-                // Only an extension language that is registered is kept; an unregistered one falls
-                // back to brainfuck.
-                clo.COptions.SubLanguage = ext != null && !SubLanguages.SubLanguage.SubLanguages.ContainsKey(ext) ? null : ext;
-
-                if (clo.COptions.SubLanguage == null)
-                    if (System.IO.Path.GetExtension(clo.Path).TrimStart('.').ToUpperInvariant() != "BF")
-                        Console.WriteLine("Warning, language for extension '" + System.IO.Path.GetExtension(clo.Path).TrimStart('.') + "' not found, assuming brainfuck.");
-            }
-
             if (!doesntHaveCode)
             {
                 string cp = args[args.Length - 1];
@@ -245,6 +230,20 @@ namespace GaldeTix.Brainfuck.Internal
 
                     clo.Path = null;
                 }
+            }
+
+            // Without a LANGUAGE switch, the language of a source file follows its extension.
+            if (clo.COptions.SubLanguage == null && clo.Path != null)
+            {
+                string ext = Module.GetLanguage(System.IO.Path.GetExtension(clo.Path));
+
+                // Only an extension language that is registered is kept; an unregistered one falls
+                // back to brainfuck.
+                clo.COptions.SubLanguage = ext != null && !SubLanguages.SubLanguage.SubLanguages.ContainsKey(ext) ? null : ext;
+
+                if (clo.COptions.SubLanguage == null)
+                    if (System.IO.Path.GetExtension(clo.Path).TrimStart('.').ToUpperInvariant() != "BF")
+                        Console.WriteLine("Warning, language for extension '" + System.IO.Path.GetExtension(clo.Path).TrimStart('.') + "' not found, assuming brainfuck.");
             }
 
             return clo;

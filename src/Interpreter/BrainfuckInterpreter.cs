@@ -106,6 +106,7 @@ namespace GaldeTix.Brainfuck.Interpreter
             // Trimming runs before translation, so the dialect translator receives the trimmed
             // text.
             source = source.Trim();
+            loopBrackets.Clear();
 
             if (subLanguage != null)
             {

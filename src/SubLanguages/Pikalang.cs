@@ -3,8 +3,7 @@ namespace GaldeTix.Brainfuck.SubLanguages
 	public class Pikalang : TrivialBrainfuckSubstitution
 	{
 		/// <summary>
-		/// "PI" comes before "PIKA" and "PIKACHU" in matching order, so the longer tokens can only
-		/// match where "PI" does not.
+		/// "PIKA", "PIKAPI" and "PIKACHU" begin with "PI"; the longest token that matches is taken.
 		/// </summary>
 		public Pikalang()
 			: base("PIPI"   , "PICHU" ,

@@ -127,44 +127,49 @@ namespace GaldeTix.Brainfuck.SubLanguages
 				}
 			}
 
-			// Tokens are tried in this fixed order, so a token that is a prefix of a later one
-			// wins; in Pikalang "PI" beats "PIKA", for example.
-			if (this.IncrPtr != null && this.TokenIsAt(source, position, this.IncrPtr))
+			// The longest token that matches here wins, so in Pikalang "PIKA" beats "PI"; tokens
+			// of equal length are tried in this fixed order.
+			int len = 0;
+			foreach (string tok in new[] { this.IncrPtr, this.DecrPtr, this.IncrVal, this.DecrVal, this.Print, this.Read, this.Loop, this.EndLoop })
+				if (tok != null && tok.Length > len && this.TokenIsAt(source, position, tok))
+					len = tok.Length;
+
+			if (this.IncrPtr != null && this.IncrPtr.Length == len && this.TokenIsAt(source, position, this.IncrPtr))
 			{
 				position += this.IncrPtr.Length - 1;
 				return '>';
 			}
-			if (this.DecrPtr != null && this.TokenIsAt(source, position, this.DecrPtr))
+			if (this.DecrPtr != null && this.DecrPtr.Length == len && this.TokenIsAt(source, position, this.DecrPtr))
 			{
 				position += this.DecrPtr.Length - 1;
 				return '<';
 			}
-			if (this.IncrVal != null && this.TokenIsAt(source, position, this.IncrVal))
+			if (this.IncrVal != null && this.IncrVal.Length == len && this.TokenIsAt(source, position, this.IncrVal))
 			{
 				position += this.IncrVal.Length - 1;
 				return '+';
 			}
-			if (this.DecrVal != null && this.TokenIsAt(source, position, this.DecrVal))
+			if (this.DecrVal != null && this.DecrVal.Length == len && this.TokenIsAt(source, position, this.DecrVal))
 			{
 				position += this.DecrVal.Length - 1;
 				return '-';
 			}
-			if (this.Print != null && this.TokenIsAt(source, position, this.Print))
+			if (this.Print != null && this.Print.Length == len && this.TokenIsAt(source, position, this.Print))
 			{
 				position += this.Print.Length - 1;
 				return '.';
 			}
-			if (this.Read != null && this.TokenIsAt(source, position, this.Read))
+			if (this.Read != null && this.Read.Length == len && this.TokenIsAt(source, position, this.Read))
 			{
 				position += this.Read.Length - 1;
 				return ',';
 			}
-			if (this.Loop != null && this.TokenIsAt(source, position, this.Loop))
+			if (this.Loop != null && this.Loop.Length == len && this.TokenIsAt(source, position, this.Loop))
 			{
 				position += this.Loop.Length - 1;
 				return '[';
 			}
-			if (this.EndLoop != null && this.TokenIsAt(source, position, this.EndLoop))
+			if (this.EndLoop != null && this.EndLoop.Length == len && this.TokenIsAt(source, position, this.EndLoop))
 			{
 				position += this.EndLoop.Length - 1;
 				return ']';

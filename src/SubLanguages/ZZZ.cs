@@ -3,7 +3,7 @@ namespace GaldeTix.Brainfuck.SubLanguages
 	public class ZZZ : TrivialBrainfuckSubstitution
 	{
 		/// <summary>
-		/// Shorter tokens are tried first, so "zz" matches before "zzz".
+		/// The longest token that matches is taken, so "zzz" is read before "zz".
 		/// </summary>
 		public ZZZ()
 			: base("zz", "-zz", "z", "-z", "zzz", "-zzz", "z+z", "z-z")
