@@ -374,7 +374,7 @@ internal static class Module
 		lptoksz = argLen - 1;
 		
 		// Loops over the flags between the first and last argument; k stays one ahead of i to
-		// check that a value follows.
+		// check that a value follows before the last argument.
 		for (int i = 1, k = 2; i < args.Length - 1; i++, k++)
 		{
 			string str = args[i].TrimStart('-', '/').ToUpperInvariant();
@@ -386,7 +386,7 @@ internal static class Module
 				ret.NoBanner = true;
 			else if (str == "L" || str == "LANG" || str == "LANGUAGE")
 			{
-				if (args.Length <= k) throw new FormatException("Language expected.");
+				if (args.Length - 1 <= k) throw new FormatException("Language expected.");
 				else
 				{
 					// Consumes the next argument as the language name.
@@ -399,7 +399,7 @@ internal static class Module
 			else if (str == "M" || str == "MS" || str == "MEMS" || str == "MSZ" || str == "MSIZE"
 			                    || str == "MEMSIZE" || str == "MEMORYSIZE")
 			{
-				if (args.Length <= k) throw new FormatException("Memory size value expected.");
+				if (args.Length - 1 <= k) throw new FormatException("Memory size value expected.");
 				else
 				{
 					// Consumes the next argument as the memory size.

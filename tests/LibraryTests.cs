@@ -38,6 +38,7 @@ public class LibraryTests : BfcTest
 		File.WriteAllText(Tmp("c.bf"), "+++.");
 		BrainfuckCompiler.CompileToFileFromFile(new CompilerOptions { PrintNumbers = true }, Tmp("c.bf"), Tmp("c.exe"));
 		Assert.Equal("3", Mono(Tmp("c.exe")));
+		Assert.Throws<InvalidOperationException>(() => BrainfuckCompiler.CompileToFileFromSource(new CompilerOptions(), "+.", Tmp("no/c.exe")));
 
 		Assert.Throws<InvalidBrainfuckException>(() => BrainfuckCompiler.CompileToMemoryFromSource(new CompilerOptions(), "+["));
 		Assert.Throws<ArgumentException>(() => BrainfuckCompiler.CompileToMemoryFromSource(new CompilerOptions { CSharpIntermediate = true }, "+."));
@@ -47,13 +48,14 @@ public class LibraryTests : BfcTest
 	public void CodeDomCompilerUsesItsCompilerOptions()
 	{
 		ICodeCompiler compiler = new BrainfuckCodeProvider().CreateCompiler();
-		CompilerResults res = compiler.CompileAssemblyFromSource(new CompilerParameters { CompilerOptions = "/p", OutputAssembly = Tmp("cd") }, new string('+', 49) + ".");
+		CompilerResults res = compiler.CompileAssemblyFromSource(new CompilerParameters { CompilerOptions = "/p", OutputAssembly = Tmp("cd.exe") }, new string('+', 49) + ".");
 		Assert.False(res.Errors.HasErrors);
 		Assert.Equal("49", Mono(Tmp("cd.exe")));
 
 		File.WriteAllText(Tmp("f.bf"), "++.");
 		compiler.CompileAssemblyFromFile(new CompilerParameters { CompilerOptions = "/p", OutputAssembly = Tmp("f") }, Tmp("f.bf"));
 		Assert.Equal("2", Mono(Tmp("f.exe")));
+		Assert.NotNull(compiler.CompileAssemblyFromSource(new CompilerParameters { GenerateInMemory = true }, "+.").CompiledAssembly);
 	}
 
 	[Fact]
@@ -70,7 +72,7 @@ public class LibraryTests : BfcTest
 	[InlineData("PIKALANG", "pi pi pikachu pika ka chu pikapi", "++.[-],")]
 	[InlineData("ZZZ", "z z zzz z+z -z z-z -zzz zz -zz", "++.[-],><")]
 	[InlineData("ALPHUCK", "a c e i j o p s", "><+-.,[]")]
-	[InlineData("TROLLSCRIPT", "Tro olo loo ll.", "+.")]
+	[InlineData("TROLLSCRIPT", "Tro olo loo ll.\n", "+.")]
 	[InlineData("WORDFUCK", "ab abc abcd", ".-+")]
 	public void SubLanguagesTranslateToBrainfuck(string name, string source, string expected)
 	{
@@ -78,8 +80,9 @@ public class LibraryTests : BfcTest
 	}
 
 	[Fact]
-	public void TrollScriptNeedsItsStartMarker()
+	public void TrollScriptNeedsItsStartAndEndMarkers()
 	{
 		Assert.Throws<FormatException>(() => SubLanguage.SubLanguages["TROLLSCRIPT"].CompileToBrainfuck(new CompilerOptions(), "olo loo ll."));
+		Assert.Throws<FormatException>(() => SubLanguage.SubLanguages["TROLLSCRIPT"].CompileToBrainfuck(new CompilerOptions(), "Tro ololl"));
 	}
 }

@@ -83,7 +83,7 @@ public class ProgramTests : BfcTest
 	[InlineData("An output path must be specified.", "/N|+.")]
 	[InlineData("Invalid loop opening.", "/N|/OUT|x.exe|+++[")]
 	[InlineData("Invalid loop closing.", "/N|/OUT|x.exe|+]")]
-	[InlineData("ERROR CS", "/N|/OUT|x.exe|][")]
+	[InlineData("ERROR CS", "/N|/OUT|no/x.exe|+.")]
 	[InlineData("Memory size value expected.", "/N|/M")]
 	[InlineData("Output file path expected.", "/N|/OUT")]
 	[InlineData("Language expected.", "/N|/L")]

@@ -56,9 +56,9 @@ namespace GaldeTix.Brainfuck.Compiler
 
                 cOptions.Debug = options.IncludeDebugInformation;
 
-                // ".exe" is always appended, so an OutputAssembly that already ends in ".exe"
-                // becomes "name.exe.exe".
-                return BrainfuckCompiler.CompileInternal(cOptions, File.ReadAllText(fileName), fileName, options.OutputAssembly + ".exe");
+                // OutputAssembly gets the ".exe" extension; when it is unset, the exe is written
+                // next to the file.
+                return BrainfuckCompiler.CompileInternal(cOptions, File.ReadAllText(fileName), fileName, Path.ChangeExtension(options.OutputAssembly, ".exe"));
             }
             catch (Exception ex)
             {
@@ -107,8 +107,9 @@ namespace GaldeTix.Brainfuck.Compiler
 
                 cOptions.Debug = options.IncludeDebugInformation;
 
-                // There is no file for in-memory source, so null is passed as the file name.
-                return BrainfuckCompiler.CompileInternal(cOptions, source, null, options.OutputAssembly + ".exe");
+                // There is no file for in-memory source, so null is passed as the file name; without
+                // an OutputAssembly, GenerateInMemory compiles into memory.
+                return BrainfuckCompiler.CompileInternal(cOptions, source, null, Path.ChangeExtension(options.OutputAssembly, ".exe"), options.GenerateInMemory);
             }
             catch (Exception ex)
             {

@@ -13,16 +13,16 @@ namespace GaldeTix.Brainfuck.Compiler
 		{
 			// Intermediate output makes CompileInternal return null, which would leave no assembly
 			// to return.
-			if (options.CSharpIntermediate)
-				throw new ArgumentException("Cannot use this overload when emitting to a C# intermediate file.", "options");
+			if (options.CSharpIntermediate || options.BrainfuckIntermediate)
+				throw new ArgumentException("Cannot use this overload when emitting to an intermediate file.", "options");
 
 			CompilerResults res = CompileInternal(options, source, null, null, true);
 			return res.CompiledAssembly;
 		}
 		public static Assembly CompileToMemoryFromFile(CompilerOptions options, string path)
 		{
-			if (options.CSharpIntermediate)
-				throw new ArgumentException("Cannot use this overload when emitting to a C# intermediate file.", "options");
+			if (options.CSharpIntermediate || options.BrainfuckIntermediate)
+				throw new ArgumentException("Cannot use this overload when emitting to an intermediate file.", "options");
 
 			CompilerResults res = CompileInternal(options, File.ReadAllText(path), path, null);
 			return res.CompiledAssembly;
@@ -30,11 +30,15 @@ namespace GaldeTix.Brainfuck.Compiler
 
 		public static void CompileToFileFromSource(CompilerOptions options, string source, string outputPath)
 		{
-			CompileInternal(options, source, null, outputPath);
+			CompilerResults res = CompileInternal(options, source, null, outputPath);
+			if (res != null && res.Errors.HasErrors)
+				throw new InvalidOperationException(res.Errors[0].ToString());
 		}
 		public static void CompileToFileFromFile(CompilerOptions options, string path, string outputPath)
 		{
-			CompileInternal(options, File.ReadAllText(path), path, outputPath);
+			CompilerResults res = CompileInternal(options, File.ReadAllText(path), path, outputPath);
+			if (res != null && res.Errors.HasErrors)
+				throw new InvalidOperationException(res.Errors[0].ToString());
 		}
 
 		internal static CompilerResults CompileInternal(CompilerOptions options, string source, string path, string outPath, bool inMemory = false)
@@ -79,9 +83,9 @@ namespace GaldeTix.Brainfuck.Compiler
 			int i, st, en;
 
 			st = en = 0;
-			// Only counts brackets; a ']' before its '[' still passes and then fails in the C#
-			// compiler.
-			for (i = 0; i < source.Length; i++)
+			// Counting stops at a ']' that has no '[' before it, which is then reported as a closing
+			// error.
+			for (i = 0; i < source.Length && en <= st; i++)
 			{
 				if      (source[i] == '[') st++;
 				else if (source[i] == ']') en++;

@@ -118,11 +118,14 @@ namespace GaldeTix.Brainfuck.SubLanguages
 
 			if (this.PrgmEnd != null)
 			{
+				// The end marker must close the program before any trailing white space; it is checked
+				// from its position on, so a token that runs over that position can't skip the check.
 				int endPos = source.Length - this.PrgmEnd.Length;
-				if (position == endPos)
+				while (endPos > 0 && char.IsWhiteSpace(source[endPos + this.PrgmEnd.Length - 1])) endPos--;
+				if (position >= endPos)
 				{
 					token = this.PrgmEnd;
-					if (!this.TokenIsAt(source, source.Length - token.Length, token))
+					if (endPos < 0 || !this.TokenIsAt(source, endPos, token))
 						throw new FormatException("Program End not found.");
 				}
 			}
