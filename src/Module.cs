@@ -24,41 +24,41 @@ internal static class Module
 	{
 		// Starts from default options so the banner check below still has a value when parsing
 		// throws.
-		CommandLineOptions ret = new CommandLineOptions();
-		string pe_msg = null, inp;
+		CommandLineOptions clo = new CommandLineOptions();
+		string parseError = null, inp;
 		try
 		{
-			ret = CommandLineOptions.Parse(args);
+			clo = CommandLineOptions.Parse(args);
 		}
 		catch (Exception ex)
 		{
-			pe_msg = ex.Message;
+			parseError = ex.Message;
 		}
 
-		if (!ret.NoBanner)
+		if (!clo.NoBanner)
 		{
 			Console.WriteLine("GaldeTix Brainfuck Compiler and Interpreter");
 			Console.WriteLine("Copyright (C) GaldeTix 2014");
 			Console.WriteLine();
 		}
 		// A parse error is printed after the banner; the process still exits with 0.
-		if (pe_msg != null)
+		if (parseError != null)
 		{
-			Console.WriteLine(pe_msg);
+			Console.WriteLine(parseError);
 			return 0;
 		}
 
-		if (ret.Help)
+		if (clo.Help)
 		{
 			CommandLineOptions.PrintHelp();
 		}
 		// Help with no code or path ends here, so help alone never tries to run anything.
-		if (ret.Path == null && ret.Code == null)
+		if (clo.Path == null && clo.Code == null)
 		{
 			return 0;
 		}
 
-		int memSzDfl = ret.COptions.MemorySize;
+		int memSzDfl = clo.COptions.MemorySize;
 		int memSz;
 		// A memory size of 0 means unset and becomes 1024 cells; the chosen size is written back
 		// so the compiler sees it.
@@ -70,20 +70,20 @@ internal static class Module
 		{
 			memSz = memSzDfl;
 		}
-		ret.COptions.MemorySize = memSz;
+		clo.COptions.MemorySize = memSz;
 
-		if (ret.ExecType == ExecutionType.Interpret)
+		if (clo.ExecType == ExecutionType.Interpret)
 		{
-			BrainfuckInterpreter interpret = new BrainfuckInterpreter(memSz);
-			interpret.PrintNumbers = ret.COptions.PrintNumbers;
-			interpret.SubLanguage = ret.COptions.SubLanguage;
+			BrainfuckInterpreter interpreter = new BrainfuckInterpreter(memSz);
+			interpreter.PrintNumbers = clo.COptions.PrintNumbers;
+			interpreter.SubLanguage = clo.COptions.SubLanguage;
 			try
 			{
-				inp = ret.Path;
-			 	if (inp == null) inp = ret.Code;
+				inp = clo.Path;
+			 	if (inp == null) inp = clo.Code;
 				else             inp = File.ReadAllText(inp);
 
-				interpret.Execute(inp);
+				interpreter.Execute(inp);
 			}
 			catch (Exception ex)
 			{
@@ -96,13 +96,13 @@ internal static class Module
 		{
 			try
 			{
-				inp = ret.Path;
-			 	if (inp == null) inp = ret.Code;
+				inp = clo.Path;
+			 	if (inp == null) inp = clo.Code;
 				else             inp = File.ReadAllText(inp);
 
 				// CompileInternal returns null when it only writes an intermediate file, so the
 				// null check below is required.
-				CompilerResults res = BrainfuckCompiler.CompileInternal(ret.COptions, inp, ret.Path, ret.Out);
+				CompilerResults res = BrainfuckCompiler.CompileInternal(clo.COptions, inp, clo.Path, clo.Out);
 				if (res != null && res.Errors.HasErrors)
 				{
 					foreach (object err in res.Errors)
@@ -328,7 +328,7 @@ internal static class Module
 	/// Builds the 'tail' (closings of the Main function and the class).
 	/// </summary>
 	/// <param name="options">The compiler options.</param>
-	/// <param name="builder">The StringBuilder to write C# code intp.</param>
+	/// <param name="builder">The StringBuilder to write C# code into.</param>
 	internal static void BuildTail(CompilerOptions options, StringBuilder builder)
 	{
 		builder.Append("}}");
@@ -361,17 +361,17 @@ internal static class Module
 		}
 	}
 
-	internal static void Execute(string[] args, ref CommandLineOptions ret)
+	internal static void Execute(string[] args, ref CommandLineOptions clo)
 	{
-		ret.ExecType = ExecutionType.Interpret;
+		clo.ExecType = ExecutionType.Interpret;
 		
 		int argLen = args.Length,
-		    lptoksz;
+		    last;
 
 		// The tool name takes args[0] and the code or path the last slot, so at least two entries
 		// are needed.
 		if (argLen < 2) throw new FormatException("Invalid argument syntax.");
-		lptoksz = argLen - 1;
+		last = argLen - 1;
 		
 		// Loops over the flags between the first and last argument; k stays one ahead of i to
 		// check that a value follows before the last argument.
@@ -381,9 +381,9 @@ internal static class Module
 			
 			if (str == "P" || str == "PN" || str == "PNUM" || str == "PRINTNUM"
 					       || str == "PRINTNUMS" || str == "PRINTNUMBERS")
-				ret.COptions.PrintNumbers = true;
+				clo.COptions.PrintNumbers = true;
 			else if (str == "N" || str == "NB" || str == "NOB" || str == "NOBANNER")
-				ret.NoBanner = true;
+				clo.NoBanner = true;
 			else if (str == "L" || str == "LANG" || str == "LANGUAGE")
 			{
 				if (args.Length - 1 <= k) throw new FormatException("Language expected.");
@@ -393,7 +393,7 @@ internal static class Module
 					i++;
 					k++;
 
-					ret.COptions.SubLanguage = args[i];
+					clo.COptions.SubLanguage = args[i];
 				}
 			}
 			else if (str == "M" || str == "MS" || str == "MEMS" || str == "MSZ" || str == "MSIZE"
@@ -406,32 +406,32 @@ internal static class Module
 					i++;
 					k++;
 
-					if (!int.TryParse(args[i], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out ret.COptions.MemorySize))
+					if (!int.TryParse(args[i], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out clo.COptions.MemorySize))
 						throw new FormatException("Number expected, got '" + args[i] + "'.");
-					else if (ret.COptions.MemorySize <= 0)
+					else if (clo.COptions.MemorySize <= 0)
 						throw new FormatException("Memory size must be greater than 0.");
 				}
 			}
 			else throw new FormatException("Invalid argument '" + str + "'.");
 		}
 
-		if (IsExecutableCode(args[lptoksz])) // is Code
-			ret.Code = args[lptoksz];
+		if (IsExecutableCode(args[last])) // is Code
+			clo.Code = args[last];
 		else
 		{
 			try
 			{
-				ret.Path = Path.GetFullPath(args[lptoksz]);
+				clo.Path = Path.GetFullPath(args[last]);
 			}
 			catch (Exception)
 			{
 				// A path that GetFullPath cannot resolve is treated as inline code.
-				ret.Code = args[lptoksz];
+				clo.Code = args[last];
 			}
 		}
-		if (ret.Path != null && !File.Exists(ret.Path))
+		if (clo.Path != null && !File.Exists(clo.Path))
 		{ // allow this to occour; the file might not exist yet but the source supplied using command line args...
-			Console.WriteLine("File '" + ret.Path + "' not found.");
+			Console.WriteLine("File '" + clo.Path + "' not found.");
 		}
 	}
 
