@@ -454,7 +454,7 @@ internal static class Module
 		if (ext == "WF") return "WORDFUCK";
 		if (ext == "TFF" || ext == "TOWAFNF") return "THERE_ONCE_WAS_A_FISH_NAMED_FRED";
 		if (ext == "TS") return "TROLLSCRIPT";
-		if (ext == "POKEBALL" || ext == "POKЙBALL") return "PIKALANG";
+		if (ext == "POKEBALL" || ext == "POKÉBALL") return "PIKALANG";
 		return null;
 	}
 }
