@@ -235,11 +235,11 @@ namespace GaldeTix.Brainfuck.Internal
             // Without a LANGUAGE switch, the language of a source file follows its extension.
             if (clo.COptions.SubLanguage == null && clo.Path != null)
             {
-                string ext = Module.GetLanguage(System.IO.Path.GetExtension(clo.Path));
+                string lang = Module.GetLanguage(System.IO.Path.GetExtension(clo.Path));
 
                 // Only an extension language that is registered is kept; an unregistered one falls
                 // back to brainfuck.
-                clo.COptions.SubLanguage = ext != null && !SubLanguages.SubLanguage.SubLanguages.ContainsKey(ext) ? null : ext;
+                clo.COptions.SubLanguage = lang != null && !SubLanguages.SubLanguage.SubLanguages.ContainsKey(lang) ? null : lang;
 
                 if (clo.COptions.SubLanguage == null)
                     if (System.IO.Path.GetExtension(clo.Path).TrimStart('.').ToUpperInvariant() != "BF")
