@@ -60,11 +60,11 @@ namespace GaldeTix.Brainfuck.Compiler
 			{
 				SubLanguage sl;
 
-				string win = options.SubLanguage.ToUpperInvariant();
-				if (!SubLanguages.SubLanguage.SubLanguages.ContainsKey(win))
+				string lang = options.SubLanguage.ToUpperInvariant();
+				if (!SubLanguages.SubLanguage.SubLanguages.ContainsKey(lang))
 					throw new NotSupportedException("Language '" + options.SubLanguage + "' not available.");
 				else
-					sl = SubLanguages.SubLanguage.SubLanguages[win];
+					sl = SubLanguages.SubLanguage.SubLanguages[lang];
 
 					source = sl.CompileToBrainfuck(options, source);
 				
@@ -92,11 +92,11 @@ namespace GaldeTix.Brainfuck.Compiler
 			}
 			if (st != en)
 			{
-				string proData;
-				if (st > en) proData = "opening";
-				else         proData = "closing";
+				string side;
+				if (st > en) side = "opening";
+				else         side = "closing";
 
-				throw new InvalidBrainfuckException("Invalid loop " + proData + ".");
+				throw new InvalidBrainfuckException("Invalid loop " + side + ".");
 			}
 
 			ICodeCompiler comp = (new Microsoft.CSharp.CSharpCodeProvider()).CreateCompiler();
@@ -115,21 +115,19 @@ namespace GaldeTix.Brainfuck.Compiler
 
 			StringBuilder builder = new StringBuilder();
 
-			CompilerOptions opts = options;
-
 			Module.BuildHead(options, builder);
-			Module.BuildBody(opts, builder, source);
-			Module.BuildTail(opts, builder);
+			Module.BuildBody(options, builder, source);
+			Module.BuildTail(options, builder);
 
-			string myCode = builder.ToString();
+			string code = builder.ToString();
 
 			if (options.CSharpIntermediate)
 			{
-				File.WriteAllText(Path.ChangeExtension(outPath, ".cs"), myCode);
+				File.WriteAllText(Path.ChangeExtension(outPath, ".cs"), code);
 				return null;
 			}
 
-			return comp.CompileAssemblyFromSource(prms, myCode);
+			return comp.CompileAssemblyFromSource(prms, code);
 		}
 	}
 }
