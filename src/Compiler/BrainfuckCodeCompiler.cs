@@ -52,7 +52,7 @@ namespace GaldeTix.Brainfuck.Compiler
                 // IncludeDebugInformation.
                 CommandLineOptions clo = CommandLineOptions.Parse((options.CompilerOptions ?? String.Empty)
                     .Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-                GaldeTix.Brainfuck.Compiler.CompilerOptions cOptions = clo.COptions;
+                CompilerOptions cOptions = clo.COptions;
 
                 cOptions.Debug = options.IncludeDebugInformation;
 
@@ -68,11 +68,11 @@ namespace GaldeTix.Brainfuck.Compiler
                 
                 // An exact type match is used, so exceptions derived from
                 // InvalidBrainfuckException get the generic id.
-                bool is_ = ex.GetType() == typeof(InvalidBrainfuckException);
+                bool isBracketError = ex.GetType() == typeof(InvalidBrainfuckException);
                 
                 // Bracket errors get the fixed id BF0001 and a fixed message; every other failure
                 // keeps its own message under BF????.
-                string what = is_ ? "Invalid bracket placement." : ex.Message, id = is_ ? "BF0001" : "BF????";
+                string what = isBracketError ? "Invalid bracket placement." : ex.Message, id = isBracketError ? "BF0001" : "BF????";
 
                 results.Errors.Add(new CompilerError(fileName, 0, 0, id, what));
 
@@ -103,7 +103,7 @@ namespace GaldeTix.Brainfuck.Compiler
             {
                 CommandLineOptions clo = CommandLineOptions.Parse((options.CompilerOptions ?? String.Empty)
                     .Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-                GaldeTix.Brainfuck.Compiler.CompilerOptions cOptions = clo.COptions;
+                CompilerOptions cOptions = clo.COptions;
 
                 cOptions.Debug = options.IncludeDebugInformation;
 
@@ -115,9 +115,9 @@ namespace GaldeTix.Brainfuck.Compiler
             {
                 CompilerResults results = new CompilerResults(new TempFileCollection());
 
-                bool is_ = ex.GetType() == typeof(InvalidBrainfuckException);
+                bool isBracketError = ex.GetType() == typeof(InvalidBrainfuckException);
 
-                string what = is_ ? "Invalid bracket placement." : ex.Message, id = is_ ? "BF0001" : "BF????";
+                string what = isBracketError ? "Invalid bracket placement." : ex.Message, id = isBracketError ? "BF0001" : "BF????";
 
                 // "<dynamic>" stands in for a file name, because the source did not come from a
                 // file.
