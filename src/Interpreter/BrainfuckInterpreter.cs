@@ -25,7 +25,7 @@ namespace GaldeTix.Brainfuck.Interpreter
         Queue<char> input = null;
 
         /// <summary>
-        /// Gets or sets a value that tells whether or not the interpreter should write its output as numbers insteda of characters.
+        /// Gets or sets a value that tells whether or not the interpreter should write its output as numbers instead of characters.
         /// </summary>
         public bool PrintNumbers
         {
@@ -68,7 +68,7 @@ namespace GaldeTix.Brainfuck.Interpreter
         }
 
         /// <summary>
-        /// Initialilses a new instance of the <see cref="BrainfuckInterpreter"/> class with the given memory array.
+        /// Initialises a new instance of the <see cref="BrainfuckInterpreter"/> class with the given memory array.
         /// </summary>
         /// <param name="memory">The memory.</param>
         public BrainfuckInterpreter(int[] memory)
@@ -81,7 +81,7 @@ namespace GaldeTix.Brainfuck.Interpreter
             loopBrackets   = new Dictionary<int, int>();
         }
         /// <summary>
-        /// Initialilses a new instance of the <see cref="BrainfuckInterpreter"/> class with a memory array of the given size.
+        /// Initialises a new instance of the <see cref="BrainfuckInterpreter"/> class with a memory array of the given size.
         /// </summary>
         /// <param name="memSize">Size of the memory.</param>
         public BrainfuckInterpreter(int memSize)
@@ -89,7 +89,7 @@ namespace GaldeTix.Brainfuck.Interpreter
         {
         }
         /// <summary>
-        /// Initialilses a new instance of the <see cref="BrainfuckInterpreter"/> class with a new memory array with a size of 512 cells.
+        /// Initialises a new instance of the <see cref="BrainfuckInterpreter"/> class with a new memory array with a size of 512 cells.
         /// </summary>
         public BrainfuckInterpreter()
             : this(512)
@@ -112,21 +112,21 @@ namespace GaldeTix.Brainfuck.Interpreter
             {
                 // Lookup keys are upper-case; the error message still shows the name as it was
                 // set.
-                string lng = subLanguage.ToUpperInvariant();
+                string lang = subLanguage.ToUpperInvariant();
 
-                if (!SubLanguages.SubLanguage.SubLanguages.ContainsKey(lng))
+                if (!SubLanguages.SubLanguage.SubLanguages.ContainsKey(lang))
                     throw new NotSupportedException("Language '" + SubLanguage + "' not available.");
 
                 // Only the print-numbers flag, the memory size and the language are carried into
                 // the translation; the other switches stay false.
                 CompilerOptions cOptions = new CompilerOptions(false, printNumbers, false, false, memory.Length, false, SubLanguage, false);
 
-                source = SubLanguages.SubLanguage.SubLanguages[lng].CompileToBrainfuck(cOptions, source);
+                source = SubLanguages.SubLanguage.SubLanguages[lang].CompileToBrainfuck(cOptions, source);
             }
 
             // Nesting depth for the forward bracket scan; it is reset after each '[' so a later
             // scan starts at zero.
-            int opstate = 0;
+            int depth = 0;
 
             for (int i = 0; i < source.Length; i++)
             {
@@ -139,21 +139,21 @@ namespace GaldeTix.Brainfuck.Interpreter
                         break;
                     case ',':
                         {
-                            int k;
+                            int value;
 
                             // Queued characters are used first; once the queue is empty, or when
                             // none was set, input falls back to the console.
                             if (input == null)
-                                k = Console.Read();
+                                value = Console.Read();
                             else
                                 if (input.Count > 0)
-                                    k = input.Dequeue();
+                                    value = input.Dequeue();
                                 else
-                                    k = Console.Read();
+                                    value = Console.Read();
 
                             // At end of console input Console.Read returns -1, and that value is
                             // stored in the cell as is.
-                            memory[ptr] = k;
+                            memory[ptr] = value;
                             break;
                         }
                     case '-':
@@ -167,43 +167,43 @@ namespace GaldeTix.Brainfuck.Interpreter
                         break;
                     case '[':
                         {
-                            int t;
+                            int close;
 
                             // Matching ']' positions are cached per '[' index, so each bracket is
                             // scanned only once per Execute call.
                             if (loopBrackets.ContainsKey(i))
-                                t = loopBrackets[i];
+                                close = loopBrackets[i];
                             else
                             {
-                                t = -1;
+                                close = -1;
 
                                 for (int j = i + 1; j < source.Length; j++)
                                 {
-                                    if (source[j] == '[') opstate++;
+                                    if (source[j] == '[') depth++;
                                     else if (source[j] == ']')
-                                        if (opstate == 0)
+                                        if (depth == 0)
                                         {
-                                            t = j;
+                                            close = j;
                                             break;
                                         }
-                                        else opstate--;
+                                        else depth--;
                                 }
 
                                 // An unmatched '[' is only found when execution reaches it, so the
                                 // characters before it have already run.
-                                if (t == -1) throw new InvalidBrainfuckException("Invalid loop start.");
+                                if (close == -1) throw new InvalidBrainfuckException("Invalid loop start.");
 
-                                loopBrackets.Add(i, t);
+                                loopBrackets.Add(i, close);
                             }
 
                             // A zero cell jumps to the matching ']'; the loop's i++ then resumes
                             // just past it.
                             if (memory[ptr] == 0)
-                                i = t;
+                                i = close;
                             else
                                 loopStack.Push(i);
 
-                            opstate = 0;
+                            depth = 0;
                             break;
                         }
                     case ']':
