@@ -95,7 +95,6 @@ namespace GaldeTix.Brainfuck.SubLanguages
 		/// </summary>
 		internal char ReplaceToken(string source, ref int position)
 		{
-			string token;
 			if (this.CmtStart != null && this.CmtEnd != null && this.TokenIsAt(source, position, this.CmtStart))
 			{
 				int foundPos = this.FindToken(source, position, this.CmtEnd);
@@ -124,8 +123,7 @@ namespace GaldeTix.Brainfuck.SubLanguages
 				while (endPos > 0 && char.IsWhiteSpace(source[endPos + this.PrgmEnd.Length - 1])) endPos--;
 				if (position >= endPos)
 				{
-					token = this.PrgmEnd;
-					if (endPos < 0 || !this.TokenIsAt(source, endPos, token))
+					if (endPos < 0 || !this.TokenIsAt(source, endPos, this.PrgmEnd))
 						throw new FormatException("Program End not found.");
 				}
 			}
