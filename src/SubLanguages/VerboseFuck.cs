@@ -28,10 +28,10 @@ namespace GaldeTix.Brainfuck.SubLanguages
 			int count = 0;
 			for (int i = 0; i < source.Length; i++)
 			{
-				// A run of 0x3E8 (1000) characters without a comment start throws; each
+				// A run of 1000 characters without a comment start throws; each
 				// "~!comment!~" resets the count.
-				if (count == 0x3E8) throw new Exception("Comment expected at position " + i + ".");
-				if (this.TokenIsAt(source, i, "~!comment!~")) count = -1;
+				if (count == 1000) throw new Exception("Comment expected at position " + i + ".");
+				if (this.TokenIsAt(source, i, this.CmtStart)) count = -1;
 				
 				count++;
 			}
